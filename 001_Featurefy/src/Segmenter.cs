@@ -321,9 +321,8 @@ namespace Featurefy
         // MODIFIES: releases some of curvatureMaxima not included in segmentation, speedMinima unchanged
         private int[] findSegmentIndices(int[] speedMinima, int[] curvatureMaxima)
         {
-            // A curvature maximum is dropped only when it is within 10 points of some speed
-            // minimum and also within 10 points of the previous curvature maximum. The first
-            // maximum is never dropped by this test.
+            // A curvature maximum is dropped when it is within 10 points of some speed minimum,
+            // or within 10 points of the previous curvature maximum.
             bool isCurvatureMaximumUsed;
             // This starts as the same array as speedMinima. Array.Resize moves to a new array on
             // growth, so the caller's speedMinima is not altered.
@@ -335,7 +334,7 @@ namespace Featurefy
                 isCurvatureMaximumUsed = true;
                 for (int j = 0; j < speedMinima.Length; j++)
                 {                    
-                    if (Math.Abs(curvatureMaxima[i] - speedMinima[j]) < POINTS_AWAY_FROM_EACHOTHER && i > 0 && Math.Abs(curvatureMaxima[i] - curvatureMaxima[i - 1]) < POINTS_AWAY_FROM_EACHOTHER)
+                    if (Math.Abs(curvatureMaxima[i] - speedMinima[j]) < POINTS_AWAY_FROM_EACHOTHER || i > 0 && Math.Abs(curvatureMaxima[i] - curvatureMaxima[i - 1]) < POINTS_AWAY_FROM_EACHOTHER)
                     {
                         isCurvatureMaximumUsed = false;
                     }
