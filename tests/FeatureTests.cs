@@ -7,11 +7,12 @@ namespace Tests
     public class FeatureTests
     {
         [Theory]
-        [InlineData(2, 5, 1)]
-        [InlineData(4, 4, 0)] // the last piece ends on the first one: a touch, not a crossing
-        public void NumSelfIntersectionCountsCrossingsOnly(float lastX, float lastY, int crossings)
+        [InlineData(0, 0, 10, 10, 12, 0, 2, 5, 1)]
+        [InlineData(0, 0, 10, 10, 12, 0, 4, 4, 0)] // the last piece ends on the first one: a touch, not a crossing
+        [InlineData(0, 5, 10, 5, 5, 10, 5, 0, 1)] // a vertical piece crosses a horizontal one
+        public void NumSelfIntersectionCountsCrossingsOnly(float x0, float y0, float x1, float y1, float x2, float y2, float lastX, float lastY, int crossings)
         {
-            Point[] stroke = { new Point(0, 0), new Point(10, 10), new Point(12, 0), new Point(lastX, lastY) };
+            Point[] stroke = { new Point(x0, y0), new Point(x1, y1), new Point(x2, y2), new Point(lastX, lastY) };
 
             NumSelfIntersection feature = new NumSelfIntersection(stroke);
 

@@ -29,26 +29,24 @@ namespace Featurefy
         }
 
         /// <summary>
-        /// Intersects the two infinite lines, then requires the crossing to lie strictly inside
-        /// both pieces on x and y, so touching at an endpoint never counts. Parallel pieces give an
-        /// infinite or NaN x_est, every test fails, and the result is false.
+        /// Solves p1 + t (p2 - p1) = p3 + u (p4 - p3), then requires the crossing to lie strictly
+        /// inside both pieces (t and u strictly between 0 and 1), so touching at an endpoint never
+        /// counts. Parallel pieces give an infinite or NaN t, every test fails, and the result is
+        /// false.
         /// </summary>
         private bool intersects(Sketch.Point p1, Sketch.Point p2, Sketch.Point p3, Sketch.Point p4)
         {
-            double m1 = ((double)(p2.Y - p1.Y) / (double)(p2.X - p1.X));
-            double b1 = p1.Y - m1 * p1.X;
-            double m2 = ((double)(p4.Y - p3.Y) / (double)(p4.X - p3.X));
-            double b2 = p3.Y - m2 * p3.X;
+            double dx1 = (double)(p2.X - p1.X), dy1 = (double)(p2.Y - p1.Y);
+            double dx2 = (double)(p4.X - p3.X), dy2 = (double)(p4.Y - p3.Y);
+            double denominator = dx1 * dy2 - dy1 * dx2;
 
-            double x_est = (b2 - b1) / (m1 - m2);
-            double y_est = m1 * x_est + b1;
-            if (((p1.X < x_est) && (p2.X > x_est)) || ((p2.X < x_est) && (p1.X > x_est)))
-                if (((p3.X < x_est) && (p4.X > x_est)) || ((p4.X < x_est) && (p3.X > x_est)))
-                    if (((p1.Y < y_est) && (p2.Y > y_est)) || ((p2.Y < y_est) && (p1.Y > y_est)))
-                        if (((p3.Y < y_est) && (p4.Y > y_est)) || ((p4.Y < y_est) && (p3.Y > y_est)))
-                        {
-                            return true;
-                        }
+            double t = ((p3.X - p1.X) * dy2 - (p3.Y - p1.Y) * dx2) / denominator;
+            double u = ((p3.X - p1.X) * dy1 - (p3.Y - p1.Y) * dx1) / denominator;
+            if ((0 < t) && (t < 1))
+                if ((0 < u) && (u < 1))
+                {
+                    return true;
+                }
             return false;
         }
     }

@@ -398,7 +398,7 @@ namespace Featurefy
 
             if (t.Length > 2)
             {
-                for (int i = 1; i < length - 2; i++)
+                for (int i = 1; i < length - 1; i++)
                 {
                     if (u[i + 1] - u[i - 1] != 0)
                         deriv[i] = (t[i + 1] - t[i - 1]) / (u[i + 1] - u[i - 1]);
@@ -436,7 +436,7 @@ namespace Featurefy
 
             if (t.Length > 2)
             {
-                for (int i = 1; i < length - 2; i++)
+                for (int i = 1; i < length - 1; i++)
                 {
                     if (u[i + 1] - u[i - 1] != 0)
                         deriv[i] = (t[i + 1] - t[i - 1]) / (u[i + 1] - u[i - 1]);
