@@ -36,8 +36,8 @@ namespace Featurefy
         /// </summary>
         private bool intersects(Sketch.Point p1, Sketch.Point p2, Sketch.Point p3, Sketch.Point p4)
         {
-            double dx1 = (double)(p2.X - p1.X), dy1 = (double)(p2.Y - p1.Y);
-            double dx2 = (double)(p4.X - p3.X), dy2 = (double)(p4.Y - p3.Y);
+            double dx1 = p2.X - p1.X, dy1 = p2.Y - p1.Y;
+            double dx2 = p4.X - p3.X, dy2 = p4.Y - p3.Y;
             double denominator = dx1 * dy2 - dy1 * dx2;
 
             double t = ((p3.X - p1.X) * dy2 - (p3.Y - p1.Y) * dx2) / denominator;
