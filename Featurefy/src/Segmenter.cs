@@ -128,8 +128,8 @@ namespace Featurefy
             double[] y = new double[points.Length];
             for (int i = 0; i < points.Length; i++) 
             {
-                x[i] = (double)points[i].X;
-                y[i] = (double)points[i].Y;
+                x[i] = points[i].X;
+                y[i] = points[i].Y;
             }
             
             // first derivatives
@@ -358,14 +358,12 @@ namespace Featurefy
         private double average(double[] values)
         {
             double average = 0.0;
-            double tempValue;
             foreach (double value in values)
             {
-                tempValue = (double)value;
-                average += tempValue;
+                average += value;
             }
             // An empty array gives 0/0, which is NaN.
-            average = average / (double)values.Length;
+            average = average / values.Length;
 
             return average;
         }
