@@ -148,9 +148,9 @@ namespace Featurefy
 
             // The first 10 and last 3 points are fixed at zero curvature. A stroke under 10 points
             // gets all zeros and so yields no curvature maxima.
-            if (points.Length >= 10)
+            if (points.Length >= POINTS_AWAY_FROM_END)
             {
-                for (int i = 0; i < 10; i++)
+                for (int i = 0; i < POINTS_AWAY_FROM_END; i++)
                 {
                     curvature[i] = 0;
                 }
@@ -167,7 +167,7 @@ namespace Featurefy
                 }
             }
 
-            for (int i = 10; i < points.Length - 3; i++) // last three points will not be segmented, see above
+            for (int i = POINTS_AWAY_FROM_END; i < points.Length - 3; i++) // last three points will not be segmented, see above
             {
                 // Both first derivatives are zero at repeated points. Curvature 0 is used there
                 // instead of dividing by zero.
