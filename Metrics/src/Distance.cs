@@ -1,7 +1,7 @@
 using System.Numerics;
 
 namespace Metrics
-        {
+{
     /// <summary>abstract class for distance metrics</summary>
     public abstract class Distance<T>
     {
